@@ -698,6 +698,7 @@ public class Interface : MonoBehaviour
         {
             DoSwipeAndTapStuff();
         }
+        if (m_IsShopOpen) DetectSwipe();
         CheckIfBackButtonPressed();
     }
 

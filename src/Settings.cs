@@ -43,6 +43,11 @@ public class Settings : MonoBehaviour
         Monster.instance.Punch();
     }
 
+    void OnSwipe(SwipeGesture gesture)
+    {
+        ProcessMove(gesture.Direction);
+    }
+
     void ProcessMove(FingerGestures.SwipeDirection direction)
     {
 

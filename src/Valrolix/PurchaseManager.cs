@@ -166,7 +166,7 @@ namespace Valrolix {
                     } else if (items[i].Id.Equals(UNLOCK_LEPRECHAUN)) {
                         if (Unibiller.GetPurchaseCount(items[i]) > 0) {
                             Log(string.Format("Removing Leprecoin {0} - {1} - {2}", items[i].localizedTitle, items[i].Id, items[i].localizedPriceString));
-                            CatalogManager.instance.Unlock("leprechain");
+                            CatalogManager.instance.Unlock("leprechaun");
                             CatalogManager.instance.SaveUnlocked();
                             unlockedItem02 = true;
                             if (PreviewManager.instance) {
