@@ -47,6 +47,7 @@ public static class GameScene {
         ui.m_UiCamera = new GameObject("UICamera", typeof(Camera), typeof(FilterDistorted)).GetComponent<Camera>();
         ui.m_GA = services.GetComponent<GoogleAnalyticsV3>();
         ui.m_notifications = Child(ui.gameObject, new GameObject("Notifications"));
+        ui.m_notifications.SetActive(false);
         ui.m_Level0 = Ui<CanvasGroup>(null, "Level0");
         ui.m_Level1 = Ui<CanvasGroup>(null, "Level1");
         ui.m_Level2 = Ui<CanvasGroup>(null, "Level2");

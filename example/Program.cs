@@ -112,6 +112,11 @@ public static class Host {
             Image image = go.GetComponent<Image>();
             Button button = go.GetComponent<Button>();
             Slider slider = go.GetComponent<Slider>();
+            MonsterMesh monster = go.GetComponent<MonsterMesh>();
+            if (monster) {
+                Console.WriteLine(indent + "monster " + go.name + " " + monster.GetComponentInChildren<SkinnedMeshRenderer>().material.color);
+                continue;
+            }
             if (button) {
                 Console.WriteLine(indent + "button " + go.name + (button.interactable ? "" : " (disabled)") + (image && image.sprite ? " [" + image.sprite + "]" : ""));
             } else if (slider) {

@@ -36,7 +36,7 @@ public static class Unibiller
         new PurchasableItem("002", "Leprechaun", "Leprechaun", "$0.99"),
     };
 
-    private static readonly Dictionary<string, int> owned = new Dictionary<string, int>();
+    internal static readonly Dictionary<string, int> owned = new Dictionary<string, int>();
 
     public static void Initialise(object config)
     {

@@ -122,7 +122,8 @@ namespace UnityEngine {
             PlayerPrefs.Save();
         }
 
-        /// <summary>Empties the world, as a new process would start; the prefs file stays.</summary>
+        /// <summary>Empties the world, as a new process would start; the prefs file stays, and
+        /// what a test set on the store and ad stand-ins is forgotten.</summary>
         public static void Reset() {
             foreach (GameObject go in s_Objects.Where(g => !g.transform.m_Parent).ToArray()) Object.DestroyImmediate(go);
             s_Invokes.Clear();
@@ -134,6 +135,8 @@ namespace UnityEngine {
             Time.timeScale = 1;
             AudioListener.volume = 1;
             Social.localUser = new Social.LocalUser();
+            Unibiller.owned.Clear();
+            UnityEngine.Advertisements.Advertisement.resultForTest = UnityEngine.Advertisements.ShowResult.Finished;
         }
 
         static MonoBehaviour[] Live() {
