@@ -29,8 +29,7 @@ public abstract class AndroidPopUp
         AndroidPopUp popUp = open[open.Count - 1];
         AndroidDialogResult result = default;
         string name = (word ?? "").Trim();
-        bool named = name.Length > 0 && char.IsLetter(name[0]); // "0" or "7" are not answers
-        if (popUp.NeedsResult && !(named && Enum.TryParse(name, true, out result)))
+        if (popUp.NeedsResult && !Enum.TryParse(name, true, out result))
         {
             Debug.Log("Android pop-up: cannot answer \"" + word + "\"");
             return false;

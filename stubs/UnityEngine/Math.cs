@@ -17,9 +17,7 @@ namespace UnityEngine {
         }
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
     }
@@ -82,7 +80,6 @@ namespace UnityEngine {
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static readonly Color white = new Color(1, 1, 1);
-        public static readonly Color black = new Color(0, 0, 0);
 
         public static Color Lerp(Color a, Color b, float t) {
             t = Mathf.Clamp01(t);
@@ -139,8 +136,6 @@ namespace UnityEngine {
                 return v;
             }
         }
-
-        public static int Range(int min, int max) { return s_Random.Next(min, max); }
     }
 
     public struct Rect {

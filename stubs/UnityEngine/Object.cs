@@ -163,8 +163,6 @@ namespace UnityEngine {
 
         public T AddComponent<T>() where T : Component { return (T)Add(typeof(T), true); }
 
-        public Component AddComponent(Type type) { return Add(type, true); }
-
         public T GetComponent<T>() { return m_Components.OfType<T>().FirstOrDefault(); }
 
         public T GetComponentInChildren<T>() {
