@@ -78,6 +78,8 @@ public class MenuTests : GameTest {
     public void PlayAfterGameOverReloadsStraightIntoTheRun() {
         StartRun();
         Run("press Interface.GoToGameOver", "wait 1.1");
+        Assert.DoesNotContain("interstitial at Game Over shown", Log);
+        Assert.Contains("AdMob: load banner", Log);
         Interface before = Ui;
         Run("press Interface.Play", "frames 2");
         Assert.NotSame(before, Ui);

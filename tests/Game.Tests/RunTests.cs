@@ -70,7 +70,11 @@ public class RunTests : GameTest {
         Run("wait 0.5");
         Assert.NotEqual(heart, Ui.m_HudHealthIcon.sprite);
         Assert.Equal(heart == Ui.m_HudHeartIconSprite ? Ui.m_HudBackgroundColorWarning : Ui.m_HudBackgroundColor, Ui.m_HudBackground.color);
-        Run("wait 3");
+        Punch(6);
+        Assert.InRange(Hero.m_Health, 40, 50);
+        Assert.Equal(Ui.m_HudHeartIconSprite, Ui.m_HudHealthIcon.sprite);
+        Assert.Equal(Ui.m_HudBackgroundColor, Ui.m_HudBackground.color);
+        Run("wait 5");
         Assert.True(Hero.m_Dead);
         Assert.Equal(Ui.m_HudHeartIconSprite, Ui.m_HudHealthIcon.sprite);
     }
@@ -99,6 +103,7 @@ public class RunTests : GameTest {
         Assert.Contains("image ShopBadge", screen);
         Assert.Contains("button RemoveAds", screen);
         Assert.Contains("button Sound", screen);
+        Run("press Interface.GoToGameOver");
         Assert.Equal(101, PlayerPrefs.GetInt("Coins"));
         Assert.Contains("interstitial at Game Over shown", Log);
         Assert.Contains("AdMob: load banner", Log);
