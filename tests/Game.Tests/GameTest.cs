@@ -50,6 +50,13 @@ public abstract class GameTest : IDisposable {
         Run("press Interface.Play", "wait 0.6", "press Interface.DoneTutorial");
     }
 
+    /// <summary>A run of the given floors, ended by the dev button, up to the game-over screen.</summary>
+    protected void GameOver(int floors) {
+        StartRun();
+        Punch(floors);
+        Run("press Interface.GoToGameOver", "wait 1.1");
+    }
+
     protected void Punch(int times) {
         for (int i = 0; i < times; i++) {
             Run("tap 360 640");

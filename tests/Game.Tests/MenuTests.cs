@@ -76,8 +76,7 @@ public class MenuTests : GameTest {
 
     [Fact]
     public void PlayAfterGameOverReloadsStraightIntoTheRun() {
-        StartRun();
-        Run("press Interface.GoToGameOver", "wait 1.1");
+        GameOver(0);
         Assert.DoesNotContain("interstitial at Game Over shown", Log);
         Assert.Contains("AdMob: load banner", Log);
         Interface before = Ui;

@@ -113,9 +113,7 @@ public class RunTests : GameTest {
     public void GameOverWithoutANewBestOrAds() {
         PlayerPrefs.SetInt("MaxScore", 10);
         PlayerPrefs.SetInt("m_AdsRemoved", 1);
-        StartRun();
-        Punch(3);
-        Run("press Interface.GoToGameOver", "wait 1.1");
+        GameOver(3);
         string screen = Show();
         Assert.Contains("BestFloors: 10", screen);
         Assert.Contains("CoinsToNextMonster: 97", screen);

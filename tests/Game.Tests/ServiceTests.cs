@@ -4,12 +4,6 @@ using Xunit;
 
 public class ServiceTests : GameTest {
 
-    void GameOver(int floors) {
-        StartRun();
-        Punch(floors);
-        Run("press Interface.GoToGameOver", "wait 1.1");
-    }
-
     [Fact]
     public void RemoveAdsFailsUnpaidUntilAPurchaseCompletes() {
         Run("press Interface.ShowMenuButtons", "press Interface.RemoveAdsBtnClicked");

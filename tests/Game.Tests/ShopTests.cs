@@ -79,8 +79,7 @@ public class ShopTests : GameTest {
     public void NothingLeftToBuyForCoins() {
         PlayerPrefs.SetString("Unlocked", "brute,lizard,robot,yeti,dragon");
         Restart();
-        StartRun();
-        Run("press Interface.GoToGameOver", "wait 1.1");
+        GameOver(0);
         string screen = Show();
         Assert.Contains("CoinsToNextMonster: 0", screen);
         Assert.DoesNotContain("ShopBadge", screen);
