@@ -29,13 +29,10 @@ public static class FingerGestures
 
 public class TapGesture
 {
-    public Vector2 Position;
 }
 
 public class SwipeGesture
 {
-    public Vector2 StartPosition;
-    public Vector2 Position;
     public FingerGestures.SwipeDirection Direction;
 }
 
@@ -66,12 +63,11 @@ public class GestureRecognizer : MonoBehaviour
                 Vector2 move = touch.position - start;
                 if (move.magnitude < swipeDistance)
                 {
-                    gameObject.SendMessage("OnTap", new TapGesture { Position = touch.position }, SendMessageOptions.DontRequireReceiver);
+                    gameObject.SendMessage("OnTap", new TapGesture(), SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
-                    SwipeGesture swipe = new SwipeGesture { StartPosition = start, Position = touch.position, Direction = DirectionOf(move) };
-                    gameObject.SendMessage("OnSwipe", swipe, SendMessageOptions.DontRequireReceiver);
+                    gameObject.SendMessage("OnSwipe", new SwipeGesture { Direction = DirectionOf(move) }, SendMessageOptions.DontRequireReceiver);
                 }
             }
         }
