@@ -1544,6 +1544,7 @@ public class Interface : MonoBehaviour
 
         string text = string.Format(Language.Get("TWITTER_MESSAGE"), Singleton<Monster>.s_Instance.currentFloor, "http://m.onelink.me/YOUR_LINK_ID");
         Native.PresentSocialComposeView(ServiceType.Twitter, text, tex);
+        Destroy(tex);
     }
 
     public void ShowSpinner(int from=0)

@@ -40,16 +40,18 @@ public class Pool<T> : Singleton<Pool<T>> where T : Component {
     }
 
     /// <summary>
-    /// Reuses the most recently stored object (the stack is LIFO). When the pool is empty it
-    /// instantiates a new one, so the pool grows on demand and never refuses a request.
+    /// Reuses the most recently stored object (the stack is LIFO), skipping stored objects destroyed
+    /// since. When none is left it instantiates a new one, so the pool grows on demand and never
+    /// refuses a request.
     /// </summary>
     public T New() {
 
         T obj = null;
 
-        if (m_Pool.Count > 0) {
+        while (!obj && m_Pool.Count > 0) {
             obj = m_Pool.Pop();
-        } else {
+        }
+        if (!obj) {
             obj = Instantiate(m_Object) as T;
         }
 

@@ -30,6 +30,13 @@ public class PoolAndPropTests : GameTest {
         Assert.False(first.gameObject.activeSelf);
         Assert.Same(first, pool.New());
         Assert.NotSame(third, first);
+
+        GameObject otherParent = new GameObject("OtherParent");
+        third.transform.parent = otherParent.transform;
+        pool.Store(third);
+        Object.Destroy(otherParent);
+        Rotator fresh = pool.New();
+        Assert.True(fresh && fresh.gameObject.activeSelf);
     }
 
     [Fact]
