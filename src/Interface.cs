@@ -641,24 +641,24 @@ public class Interface : MonoBehaviour
 
     public void UpdateCoins()
     {
-        if (Singleton<Monster>.s_Instance)
+        if (Monster.s_Instance)
         {
-            m_HudCoins.text = Singleton<Monster>.s_Instance.m_Coins.ToString();
+            m_HudCoins.text = Monster.s_Instance.m_Coins.ToString();
         }
     }
 
     public void UpdateCurrentFloor()
     {
-        if (Singleton<Monster>.s_Instance)
+        if (Monster.s_Instance)
         {
-            m_HudFloors.text = Singleton<Monster>.s_Instance.m_LastCachedFloor.ToString();
+            m_HudFloors.text = Monster.s_Instance.m_LastCachedFloor.ToString();
         }
     }
 
     public void GoToGameOver()
     {
         Pause(false);
-        Singleton<Monster>.s_Instance.Kill();
+        Monster.s_Instance.Kill();
     }
 
     void Update()
@@ -672,7 +672,7 @@ public class Interface : MonoBehaviour
         // While the monster lives and the warning is on, the heart and background swap every 0.5
         // s. Once it dies, the HUD resets and game over starts only once, because State becomes
         // End.
-        if (Singleton<Monster>.instance && !Singleton<Monster>.instance.m_Dead)
+        if (Monster.instance && !Monster.instance.m_Dead)
         {
             if (m_HeartIconWarn && Time.time > m_LastSwapTime)
             {
@@ -691,7 +691,7 @@ public class Interface : MonoBehaviour
             GameOver();
         }
 
-        m_HudLife = Singleton<Monster>.instance ? Singleton<Monster>.instance.m_Health : 0.0f;
+        m_HudLife = Monster.instance ? Monster.instance.m_Health : 0.0f;
         // Frame-rate-scaled lerp, so the bar eases toward health and does not jump.
         m_HudLifeSlider.value = Mathf.Lerp(m_HudLifeSlider.value, m_HudLife, m_HudLifeSpeed * Time.smoothDeltaTime);
         if (performingTutorial && m_State != State.End)
@@ -855,7 +855,7 @@ public class Interface : MonoBehaviour
 
     private void DoSwipeAndTapStuff()
     {
-        tutorialFloor = Singleton<Monster>.s_Instance.m_LastCachedFloor;
+        tutorialFloor = Monster.s_Instance.m_LastCachedFloor;
         // Swipe hints show on floors 12 to 26. Example with MIN 10: they start at 12, the side
         // flips after 14, then after 20 and 26, at a step of 6 per floorGroup.
         if (tutorialFloor >= TUTORIAL_SWIPE_MIN + 2 && tutorialFloor < TUTORIAL_SWIPE_MAX)
@@ -1016,7 +1016,7 @@ public class Interface : MonoBehaviour
 
         m_State = State.Game;
 
-        Singleton<Monster>.instance.FirstPlay();
+        Monster.instance.FirstPlay();
         DisablePArticleSystems();
         m_MainMenu.gameObject.SetActive(false);
         m_GameOver.gameObject.SetActive(false);
@@ -1082,13 +1082,13 @@ public class Interface : MonoBehaviour
         m_MainMenu.gameObject.SetActive(false);
         m_HudBackground.gameObject.SetActive(false);
 
-        m_GameOverFloors.text = (Singleton<Monster>.instance ? Singleton<Monster>.instance.currentFloor : 0).ToString();
+        m_GameOverFloors.text = (Monster.instance ? Monster.instance.currentFloor : 0).ToString();
         m_GameOverTotalFloors.text = PlayerPrefs.GetInt("MaxScore", 0).ToString();
         m_CoinsInGame.text = PlayerPrefs.GetInt("CoinsToDouble", 0).ToString();
         m_AmountToNext.text = CatalogManager.instance.CoinsToTextAsString();
 
 
-        if (Singleton<Monster>.instance.m_NewBestScore && m_Confetti)
+        if (Monster.instance.m_NewBestScore && m_Confetti)
         {
             m_Confetti.SetActive(true);
         }
@@ -1227,7 +1227,7 @@ public class Interface : MonoBehaviour
         m_State = State.Tutorial;
         m_HudTutorialScreenParent.gameObject.SetActive(true);
 
-        Singleton<Monster>.instance.PauseMonster(true);
+        Monster.instance.PauseMonster(true);
 
         m_HudTutorialScreen.gameObject.SetActive(true);
 
@@ -1251,7 +1251,7 @@ public class Interface : MonoBehaviour
         m_State = State.Game;
         m_HudTutorialScreenParent.gameObject.SetActive(false);
         m_HudTutorialScreen.gameObject.SetActive(false);
-        Singleton<Monster>.instance.PauseMonster(false);
+        Monster.instance.PauseMonster(false);
         // A missing key reads as 0, so the first completion stores 1.
         int count = PlayerPrefs.GetInt("DidTutorial");
         count++;
@@ -1542,7 +1542,7 @@ public class Interface : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
 
-        string text = string.Format(Language.Get("TWITTER_MESSAGE"), Singleton<Monster>.s_Instance.currentFloor, "http://m.onelink.me/YOUR_LINK_ID");
+        string text = string.Format(Language.Get("TWITTER_MESSAGE"), Monster.s_Instance.currentFloor, "http://m.onelink.me/YOUR_LINK_ID");
         Native.PresentSocialComposeView(ServiceType.Twitter, text, tex);
         Destroy(tex);
     }
@@ -1669,7 +1669,7 @@ public class Interface : MonoBehaviour
                 gameOverShader.enabled = true;
             }
 
-            if (Singleton<Monster>.instance.m_NewBestScore && m_Confetti)
+            if (Monster.instance.m_NewBestScore && m_Confetti)
             {
                 m_Confetti.SetActive(true);
             }
