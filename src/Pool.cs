@@ -31,7 +31,7 @@ public class Pool<T> : Singleton<Pool<T>> where T : Component {
 
         for (int i = 0; i < preload; i++) {
 
-            T obj = Instantiate(m_Object) as T;
+            T obj = Instantiate(m_Object);
             obj.gameObject.SetActive(false);
             obj.transform.parent = m_Transform;
 
@@ -52,7 +52,7 @@ public class Pool<T> : Singleton<Pool<T>> where T : Component {
             obj = m_Pool.Pop();
         }
         if (!obj) {
-            obj = Instantiate(m_Object) as T;
+            obj = Instantiate(m_Object);
         }
 
         if (obj) {

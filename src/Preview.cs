@@ -66,7 +66,7 @@ public class Preview : MonoBehaviour {
         LoadData();
 
         // If the mesh failed to load in Load(), monsterMesh is still null here.
-        instance = Instantiate(this.monsterMesh) as MonsterMesh;
+        instance = Instantiate(this.monsterMesh);
         monsterRenderer = instance.GetComponentInChildren<SkinnedMeshRenderer>();
 
         if (CatalogManager.instance.unlocked.Contains(gameObject.name)) {
