@@ -21,7 +21,6 @@ public static class Host {
         SystemInfo.operatingSystem = "Android OS 8.0.0 / API-26 (OPR6.170623.013)";
         SystemInfo.processorCount = 8;
         SystemInfo.systemMemorySize = 3072;
-        SystemInfo.graphicsMemorySize = 512;
         Debug.isDebugBuild = true;
         LayerMask.AddLayer("Building");
         Player.levels = new[] { "Game" };

@@ -420,7 +420,6 @@ public class Interface : MonoBehaviour
 
         if (cores >= 4)
         {
-            int mem = SystemInfo.graphicsMemorySize;
             if (SystemInfo.systemMemorySize >= 1024)
             {
                 return true;

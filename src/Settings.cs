@@ -33,9 +33,7 @@ public class Settings : MonoBehaviour
     /// </summary>
     bool GlobalTouchFilter(int fingerIndex, Vector2 position)
     {
-        int pointerId = fingerIndex;
-
-        return !(EventSystem.current && EventSystem.current.IsPointerOverGameObject(pointerId));
+        return !(EventSystem.current && EventSystem.current.IsPointerOverGameObject(fingerIndex));
     }
 
     void OnTap(TapGesture gesture)

@@ -42,7 +42,7 @@ namespace UnityEngine {
 
     public static class SystemInfo {
         public static string operatingSystem = "";
-        public static int processorCount, systemMemorySize, graphicsMemorySize;
+        public static int processorCount, systemMemorySize;
     }
 
     public static class Application {
