@@ -376,9 +376,9 @@ public class Interface : MonoBehaviour
             Debug.Log("currentDate: " + currentDate);
             System.TimeSpan difference = currentDate.Subtract(oldDate);
             Debug.Log("Difference: " + difference);
-            // Ticks are 100 ns each, so dividing by 10,000,000 gives whole seconds. Example: 1 day
-            // 2 h is 936,000,000,000 ticks, which gives 93,600 s and clears the 86,400 threshold.
-            long secondsDif = difference.Ticks / 10000000;
+            // Ticks are 100 ns each, so dividing by TicksPerSecond gives whole seconds. Example:
+            // 1 day 2 h is 936,000,000,000 ticks, which gives 93,600 s and clears the 86,400 threshold.
+            long secondsDif = difference.Ticks / System.TimeSpan.TicksPerSecond;
             Debug.Log("DIF IN SECONDS : " + secondsDif);
             // The two branches cover every value, so the third branch below never runs. A clock
             // set backwards gives a negative difference and reads as not ready.
